@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component does nothing at runtime.
+/// </summary>
+public class PauseManager : MonoBehaviour
+{
+    private void Start() {
+    }
+    private void Update() {
+    }
+}
