@@ -28,3 +28,60 @@ public interface IDamageable {
     void TakeDamage(LivingEntity hittedMob, float damage, int type);
     void Init(bool isReinit);
 }
+
+/// <summary>
+/// A monster on the player's field. Its data comes from one MonsterTable.csv row (MixManager builds
+/// one template per row); damage and health take the race totem and race upgrade bonuses.
+/// </summary>
+public class Monster : LivingEntity
+{
+    public MobType myType;
+    public MonsterRace myRace;
+    public string myName;
+    public int myStarLevel;
+    public MobSkillType mySkillType;
+    public PassiveType myPassiveType;
+    public SubPassiveType mySubPassiveType;
+    public int ResellCost;
+
+    public int GetMyRaceIndex()
+    {
+        return (int)myRace;
+    }
+
+    public int GetMyTypeIndex()
+    {
+        return (int)myType;
+    }
+
+    public override void SetStats()
+    {
+        int race = GetMyRaceIndex();
+        CurrentDamage = GameManager.GetFormatedFloat(startDamage * (1 + Enums.RACE_DAMAGEBONUS[race] + Enums.RACE_UPGRADE_DAMAGEBONUS[race]));
+        MaxHealth = GameManager.GetFormatedFloat(startHealth * (1 + Enums.RACE_HPBONUS[race] + Enums.RACE_UPGRADE_HPBONUS[race]));
+    }
+
+    protected override LivingEntity FindTarget()
+    {
+        return FightManager.Instance.GetRandomBoss();
+    }
+
+    protected override void DoAttack()
+    {
+        if (myAttackType.Equals(AttackType.Missile))
+            MissileManager.Instance.SpawnMissile(this, myType, CurrentDamage);
+        else
+            targetMob.TakeDamage(this, CurrentDamage, 0);
+    }
+
+    protected override void DoSkill()
+    {
+        SkillManager.Instance.DoMobSkill(this, mySkillType);
+    }
+
+    // Pool callback: a sold monster leaves the field's list.
+    public void OnDespawned()
+    {
+        MixManager.Instance.RemoveMonster(this);
+    }
+}

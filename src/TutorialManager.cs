@@ -2,11 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;  // PlayerPrefs 대체 내부 멤버.
 
-public enum TutorialSteps   // 튜토리얼 종류.
-{
-    STEP_1, STEP_2, STEP_3, STEP_4
-}
-
 public class TutorialManager : MonoBehaviour
 {
     public static TutorialManager Instance;

@@ -1,0 +1,140 @@
+// Plain stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events), written
+// for this project: the built-in components and assets the scripts use, holding their state with
+// Unity's names. Nothing is drawn and no physics runs; sounds are only remembered.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Sprite : Object { }
+    public class AudioClip : Object { }
+
+    public class TextAsset : Object
+    {
+        public TextAsset() { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; private set; } = "";
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float mass = 1f;
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
+            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) =>
+            angularVelocity += mode == ForceMode2D.Impulse ? torque / mass : torque * Time.fixedDeltaTime / mass;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public bool mute;
+        public bool loop;
+        public float volume = 1f;
+        public AudioClip clip;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip oneShot) { }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase { }
+
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    // The scripts name this namespace in a using; nothing in it is called.
+    public enum UnityWebRequestResult { }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => gameObject.EnsureRect();
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
+        public void SetNativeSize() { }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+        public bool isOn
+        {
+            get => on;
+            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+        }
+        public void SetIsOnWithoutNotify(bool value) { on = value; }
+    }
+}
