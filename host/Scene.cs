@@ -93,6 +93,7 @@ public static class Scene
                 missile.isBossMissile = name.StartsWith("Boss");
                 missile.AutoRotation = name.EndsWith("_1");
                 missile.RotSpeed = 720;
+                missile.myTransform = missile.transform;
                 Add<SpriteRenderer>("Body", missile.transform);
                 return missile;
             }
