@@ -51,7 +51,7 @@ public static class Scene
         var tabs = BuildTabs(canvas);
         BuildField(tabs, canvas, managers, fight);
         BuildDungeons(managers, tabs[1].transform, fight);
-        BuildArtifacts(managers, tabs[2].transform);
+        BuildArtifacts(managers, tabs[2].transform, hud);
         Fill(Add<RebirthManager>("RebirthManager", tabs[2].transform));
         Button(tabs[2].transform, "Rebirth", () => RebirthManager.Instance.DoRebirth());
         var shop = Fill(Add<InappManager>("InappManager", tabs[3].transform));
@@ -291,7 +291,7 @@ public static class Scene
         }
     }
 
-    static void BuildArtifacts(Transform managers, Transform panel)
+    static void BuildArtifacts(Transform managers, Transform panel, Transform hud)
     {
         var artifacts = Add<ArtifactManager>("ArtifactManager", managers);
         artifacts.TotemColumns = new TotemColumn[15];
@@ -313,7 +313,8 @@ public static class Scene
             Button(row.transform, "BuyUpgrade_" + (UpgradeColumnType)i, () => ArtifactManager.Instance.BuyUpgrade(index));
             artifacts.UpgradeColumns[i] = row;
         }
-        var dia = Fill(Add<DiaTotem>("DiaTotem", panel));
+        // On the HUD, so its gems keep coming whichever tab is open.
+        var dia = Fill(Add<DiaTotem>("DiaTotem", hud));
         dia.ProgressBar.type = Image.Type.Filled;
         dia.RewardTexts = Enumerable.Range(0, 3).Select(i => Add<Text>("DiaReward_" + i, dia.transform)).ToArray();
         dia.RewardTextsCoinImages = dia.RewardTexts.Select(t => Add<Image>("Coin", t.transform)).ToArray();
