@@ -318,7 +318,7 @@ public static class Scene
         dia.ProgressBar.type = Image.Type.Filled;
         dia.RewardTexts = Enumerable.Range(0, 3).Select(i => Add<Text>("DiaReward_" + i, dia.transform)).ToArray();
         dia.RewardTextsCoinImages = dia.RewardTexts.Select(t => Add<Image>("Coin", t.transform)).ToArray();
-        foreach (var t in dia.RewardTexts) t.text = "+" + 1;
+        foreach (var t in dia.RewardTexts) t.text = "+DIA";
         artifacts.diaTotem = dia;
     }
 
