@@ -45,7 +45,7 @@ public static class Scene
         var hud = Ui("HUD", canvas);
         Fill(Add<UIManager>("UIManager", hud));
         var dictionary = Fill(Add<DictionaryManager>("DictionaryManager", hud));
-        Fill(Add<LoadingPanel>("LoadingPanel", canvas));
+        Fill(Add<LoadingPanel>("LoadingPanel", canvas)).Panel.SetActive(false);
 
         var fight = BuildFight(managers, hud);
         var tabs = BuildTabs(canvas);

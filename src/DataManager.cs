@@ -36,6 +36,8 @@ public class DataManager : MonoBehaviour
         DIA = ObscuredPrefs.GetInt(DB_Dia, Enums.Default_StartDia);
         POTION = ObscuredPrefs.GetInt(DB_Potion, Enums.Default_Potion);
         NOADS = ObscuredPrefs.GetBool(DB_NoAds);
+        // The field is empty until MixManager spawns the saved monsters.
+        CurrentSupplyCount = 0;
         CurrentStage = ObscuredPrefs.GetInt(DB_CurrentStage, 1);
         MaxStageData = ObscuredPrefs.GetInt(DB_MaxStage, 1);
         SupplyArtiLevel = ObscuredPrefs.GetInt(DB_SupplyArti, 0);

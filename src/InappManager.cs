@@ -12,7 +12,8 @@ public class InappManager : MonoBehaviour
     public Text VideoTimerText;
 
     private float VideoCoolTime = 300f;
-    private float currentTime;
+    // Unscaled time when the video is free again; the countdown also runs while the shop is closed.
+    private float freeAt;
 
     private void Awake()
     {
@@ -21,11 +22,6 @@ public class InappManager : MonoBehaviour
 
     private void Update()
     {
-        if (currentTime > 0)
-        {
-            currentTime -= Time.unscaledDeltaTime;
-            if (currentTime < 0) currentTime = 0;
-        }
         SetVideoButton();
     }
 
@@ -36,14 +32,15 @@ public class InappManager : MonoBehaviour
 
     public void DoCountTimer()
     {
-        currentTime = VideoCoolTime;
+        freeAt = Time.unscaledTime + VideoCoolTime;
         SetVideoButton();
     }
 
     private void SetVideoButton()
     {
-        bool isFree = currentTime <= 0;
-        int sec = Mathf.CeilToInt(currentTime);
+        float left = freeAt - Time.unscaledTime;
+        bool isFree = left <= 0;
+        int sec = Mathf.CeilToInt(left);
         VideoButton.interactable = isFree;
         VideoTimerText.text = isFree ? "FREE" : string.Format("{0:00}:{1:00}", sec / 60, sec % 60);
     }
