@@ -43,8 +43,6 @@ public class DataManager : MonoBehaviour
         SupplyArtiLevel = ObscuredPrefs.GetInt(DB_SupplyArti, 0);
         GoldArtiLevel = ObscuredPrefs.GetInt(DB_GoldArti, 0);
         DiaArtiLevel = ObscuredPrefs.GetInt(DB_DiaArti, 0);
-        // The field is empty until MixManager spawns the saved monsters.
-        CurrentSupplyCount = 0;
         for (int i = 0; i < 6; i++)
         {
             RaceAtkArtiLevels[i] = ObscuredPrefs.GetInt(DB_RaceAtkArti + i, 0);
