@@ -17,8 +17,9 @@ public static class Scene
     public static void Build(string dataDir)
     {
         Application.persistentDataPath = dataDir;
-        // Static hooks outlive a scene: a new scene starts without the old scene's handlers.
+        // Statics outlive a scene: a new scene starts without the old scene's handlers and monster count.
         GameManager.OnDungeonFightInit = GameManager.OnDungeonToHomeFin = GameManager.OnRebirth = GameManager.OnResetFight = null;
+        DataManager.CurrentSupplyCount = 0;
         IronSourceEvents.onRewardedVideoAdOpenedEvent = IronSourceEvents.onRewardedVideoAdClosedEvent = IronSourceEvents.onRewardedVideoAdEndedEvent = null;
         IronSourceEvents.onRewardedVideoAdRewardedEvent = null;
         IronSourceEvents.onRewardedVideoAdShowFailedEvent = null;
@@ -104,6 +105,7 @@ public static class Scene
     static void BuildSkills(Transform managers)
     {
         var skills = Fill(Add<SkillManager>("SkillManager", managers));
+        skills.FlashImage.gameObject.SetActive(false);
         Transform Skill<T>() where T : MonoBehaviour
         {
             var s = Prefab<T>(typeof(T).Name);

@@ -31,17 +31,12 @@ public class DungeonManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Pet 1: its share of the current stage enemy's health; pet 2: share of each monster's max
-    /// health; pet 3: stun seconds.
+    /// Pet 1: its share of the stage enemy's health (SkillManager.PetSkill_1 takes it from the stage
+    /// it fires at); pet 2: share of each monster's max health; pet 3: stun seconds.
     /// </summary>
     public float GetDamage(int index)
     {
-        float value = GetPetValue(index, DataManager.DungeonLevels[index]);
-        if (index.Equals(0))
-        {
-            value = GameManager.GetFormatedFloat(value * Enums.returnNormalMobHp(DataManager.CurrentStage));
-        }
-        return value;
+        return GetPetValue(index, DataManager.DungeonLevels[index]);
     }
 
     public float GetTime(int index)

@@ -79,8 +79,10 @@ public class SkillManager : MonoBehaviour
         });
     }
 
+    // dmg is a share of the current stage enemy's health (the pet keeps it from its last init).
     public void PetSkill_1(float dmg)
     {
+        dmg = GameManager.GetFormatedFloat(dmg * Enums.returnNormalMobHp(DataManager.CurrentStage));
         EZ_PoolManager.Spawn(PetAtkall, PetAtkall.position, Quaternion.identity).GetComponent<Pet_Atkall>().DoAnimation(dmg);
     }
 
