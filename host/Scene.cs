@@ -17,9 +17,8 @@ public static class Scene
     public static void Build(string dataDir)
     {
         Application.persistentDataPath = dataDir;
-        // Statics outlive a scene: a new scene starts without the old scene's handlers and monster count.
+        // Static hooks outlive a scene: a new scene starts without the old scene's handlers.
         GameManager.OnDungeonFightInit = GameManager.OnDungeonToHomeFin = GameManager.OnRebirth = GameManager.OnResetFight = null;
-        DataManager.CurrentSupplyCount = 0;
         IronSourceEvents.onRewardedVideoAdOpenedEvent = IronSourceEvents.onRewardedVideoAdClosedEvent = IronSourceEvents.onRewardedVideoAdEndedEvent = null;
         IronSourceEvents.onRewardedVideoAdRewardedEvent = null;
         IronSourceEvents.onRewardedVideoAdShowFailedEvent = null;
