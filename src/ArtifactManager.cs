@@ -13,14 +13,15 @@ public class ArtifactManager : MonoBehaviour
 
     private const int RaceCount = 6;
 
+    // The bonuses are in place before the saved monsters are spawned in MixManager.Start.
     private void Awake()
     {
         Instance = this;
+        ApplyRaceBonuses();
     }
 
     private void Start()
     {
-        ApplyRaceBonuses();
         for (int i = 0; i < TotemColumns.Length; i++)
         {
             InitTotem(i);

@@ -198,11 +198,13 @@ public class RewardTests
         string field = Field();
         Assert.True(stage > 1);
         EngineLoop.Quit();
+        foreach (var bonus in new[] { Enums.RACE_HPBONUS, Enums.RACE_DAMAGEBONUS, Enums.RACE_UPGRADE_HPBONUS, Enums.RACE_UPGRADE_DAMAGEBONUS }) System.Array.Clear(bonus);
         TestGame.Start(save);
         Assert.Equal(money, Money());
         Assert.Equal(new[] { stage, max, 1, 1, 4 }, new[] { DataManager.CurrentStage, DataManager.MaxStageData,
             DataManager.SupplyArtiLevel, DataManager.RaceUpgradeLevels[0], DataManager.DungeonLevels[2] });
         Assert.Equal(field, Field());
+        Assert.All(MixManager.Instance.CurrentSpawnedMonster, m => Assert.Equal((m.startHealth * 1.1f, m.startHealth * 1.1f), (m.MaxHealth, m.CurrentHealth)));
         Assert.True(TutorialManager.Instance.CompleteTutorial);
         Assert.Contains("GoldText: " + money[0], Player.Look());
     }
