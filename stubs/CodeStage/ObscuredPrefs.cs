@@ -7,7 +7,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     public static class ObscuredPrefs
     {
         public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
-        public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
 
         public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
         public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }

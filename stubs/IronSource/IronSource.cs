@@ -26,12 +26,7 @@ public static class IronSourceAdUnits
     public const string INTERSTITIAL = "interstitial";
 }
 
-public class IronSourcePlacement
-{
-    readonly string placementName;
-    public IronSourcePlacement(string placementName) { this.placementName = placementName; }
-    public string getPlacementName() { return placementName; }
-}
+public class IronSourcePlacement { }
 
 public class IronSourceError { }
 
@@ -48,7 +43,7 @@ public static class IronSourceEvents
     internal static void PlayRewardedVideo()
     {
         onRewardedVideoAdOpenedEvent?.Invoke();
-        onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement("DefaultRewardedVideo"));
+        onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
         onRewardedVideoAdEndedEvent?.Invoke();
         onRewardedVideoAdClosedEvent?.Invoke();
     }

@@ -59,11 +59,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        public static void Pause(bool isPaused)
-        {
-            foreach (var mb in liveBehaviours.ToArray()) Call(mb, "OnApplicationPause", isPaused);
-        }
-
         static void Frame()
         {
             Time.unscaledDeltaTime = FrameTime;
@@ -233,7 +228,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)timeD;
         public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
@@ -248,13 +242,11 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; set; } = Path.Combine(Directory.GetCurrentDirectory(), "save");
-        public static bool isPlaying => true;
     }
 
     public static class Debug
     {
         public static void Log(object message) => System.Console.WriteLine(message);
-        public static void LogWarning(object message) => System.Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => System.Console.WriteLine("Error: " + message);
         public static void LogException(System.Exception exception) => System.Console.WriteLine("Exception: " + exception);
     }
@@ -285,7 +277,7 @@ namespace UnityEngine
                 if (parts.Length != 3) continue;
                 string key = Unescape(parts[1]), v = Unescape(parts[2]);
                 var inv = System.Globalization.CultureInfo.InvariantCulture;
-                values[key] = parts[0] == "i" ? int.Parse(v, inv) : parts[0] == "f" ? float.Parse(v, inv) : (object)v;
+                values[key] = parts[0] == "i" ? int.Parse(v, inv) : (object)v;
             }
         }
 
@@ -295,7 +287,7 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             var inv = System.Globalization.CultureInfo.InvariantCulture;
             File.WriteAllLines(FilePath, values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t" + Escape(System.Convert.ToString(kv.Value, inv))));
+                (kv.Value is int ? "i" : "s") + "\t" + Escape(kv.Key) + "\t" + Escape(System.Convert.ToString(kv.Value, inv))));
             dirty = false;
         }
 
@@ -312,13 +304,9 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) { dirty |= values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); dirty = true; }
         public static void SetInt(string key, int value) { values[key] = value; dirty = true; }
-        public static void SetFloat(string key, float value) { values[key] = value; dirty = true; }
         public static void SetString(string key, string value) { values[key] = value; dirty = true; }
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }
 }

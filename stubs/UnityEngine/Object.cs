@@ -55,7 +55,6 @@ namespace UnityEngine
         internal bool isActive = true;
         internal bool template;
         public Transform transform { get; private set; }
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params System.Type[] types)
@@ -89,19 +88,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(System.Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(this, list, includeInactive);
-            return list.ToArray();
-        }
-        static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
-            list.AddRange(go.components.OfType<T>());
-            foreach (var child in go.transform.children) Collect(child.gameObject, list, includeInactive);
-        }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(System.Type type)
@@ -165,14 +151,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (var child in transform.children.ToArray())
-                if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
     }
 
     public class Component : Object
@@ -181,13 +159,8 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(System.Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
         public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -207,7 +180,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -225,7 +197,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, methodName);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, null);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -252,8 +223,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     [System.AttributeUsage(System.AttributeTargets.Field)]
     public class SerializeField : System.Attribute { }
@@ -289,7 +258,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new System.Type[0]);
             copy.isActive = source.isActive;
-            copy.layer = source.layer;
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.CopyFrom(source.transform);

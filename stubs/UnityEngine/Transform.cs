@@ -1,12 +1,11 @@
 // Plain stand-in for the Unity engine (UnityEngine), written for this project: Transform and
 // RectTransform. Parenting carries translation only (a child's world position is its parent's plus
 // its local position); rotation and scale belong to each transform alone.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -19,20 +18,11 @@ namespace UnityEngine
             get => parentTransform is null ? localPosition : parentTransform.position + localPosition;
             set => localPosition = parentTransform is null ? value : value - parentTransform.position;
         }
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 lossyScale => localScale;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public Transform root => parentTransform is null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentTransform is null ? 0 : parentTransform.children.IndexOf(this);
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -66,15 +56,12 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform p) => ReferenceEquals(this, p) || (!(parentTransform is null) && parentTransform.IsChildOf(p));
-
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
             rotation = relativeTo == Space.Self ? rotation * q : q * rotation;
         }
 
-        public void Translate(Vector3 translation) => position += translation;
 
         internal virtual void CopyFrom(Transform other)
         {
