@@ -357,11 +357,11 @@ public static class Scene
         tutorial.Tutorial_1_Panel = Ui("Tutorial_1_Panel", tutorial.transform);
         tutorial.Tutohand_1_Text = Add<Text>("Tutohand_1_Text", tutorial.Tutorial_1_Panel);
         tutorial.Tutorial_2_Panel = Ui("Tutorial_2_Panel", tutorial.transform);
-        Button(tutorial.Tutorial_2_Panel, "Tuto2Next", () => tutorial.DoTutorial(2));
+        Add<Text>("Text", Button(tutorial.Tutorial_2_Panel, "Tuto2Next", () => tutorial.DoTutorial(2)).transform).text = "NEXT";
         tutorial.Tutorial_3_Panel = Ui("Tutorial_3_Panel", tutorial.transform);
-        Button(tutorial.Tutorial_3_Panel, "Tuto3Next", () => tutorial.DoTutorial(3));
+        Add<Text>("Text", Button(tutorial.Tutorial_3_Panel, "Tuto3Next", () => tutorial.DoTutorial(3)).transform).text = "NEXT";
         tutorial.Tutorial_4_Panel = Ui("Tutorial_4_Panel", tutorial.transform);
-        Button(tutorial.Tutorial_4_Panel, "Tuto4Next", () => tutorial.OnCompleteTutorial());
+        Add<Text>("Text", Button(tutorial.Tutorial_4_Panel, "Tuto4Next", () => tutorial.OnCompleteTutorial()).transform).text = "NEXT";
     }
 
     // ---- building blocks ----
