@@ -328,6 +328,7 @@ public static class Scene
     {
         var rewards = Add<RewardActionManager>("RewardActionManager", canvas);
         var creature = Button(canvas, "RewardCreature", () => RewardActionManager.Instance.ShowMonsterVideo());
+        Add<Text>("Text", creature.transform).text = "REWARD!";
         rewards.MobObject = creature.rectTransform();
         Transform Head(string name)
         {
