@@ -11,7 +11,6 @@ using UnityEngine.UI;
 // have only a name). Fill gives a component's unset object fields blank children named after them.
 public static class Scene
 {
-    static readonly string[] RaceNames = { "HUMAN", "ANIMAL", "ELF", "FOREST", "DARK", "MACHINE" };
     static readonly Color[] RaceColors = { new Color(1f, 0.3f, 0.3f), new Color(1f, 0.9f, 0.2f), new Color(0.3f, 0.9f, 0.3f), new Color(0.6f, 0.4f, 0.2f), new Color(0.6f, 0.3f, 0.8f), new Color(0.3f, 0.5f, 1f) };
 
     public static void Build(string dataDir)
@@ -44,13 +43,13 @@ public static class Scene
         var canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
         var hud = Ui("HUD", canvas);
         Fill(Add<UIManager>("UIManager", hud));
-        var dictionary = Fill(Add<DictionaryManager>("DictionaryManager", hud));
+        Fill(Add<DictionaryManager>("DictionaryManager", hud));
         Fill(Add<LoadingPanel>("LoadingPanel", canvas)).Panel.SetActive(false);
 
-        var fight = BuildFight(managers, hud);
+        BuildFight(managers, hud);
         var tabs = BuildTabs(canvas);
-        BuildField(tabs, canvas, managers, fight);
-        BuildDungeons(managers, tabs[1].transform, fight);
+        BuildField(tabs, canvas, managers);
+        BuildDungeons(managers, tabs[1].transform);
         BuildArtifacts(managers, tabs[2].transform, hud);
         Fill(Add<RebirthManager>("RebirthManager", tabs[2].transform));
         Button(tabs[2].transform, "Rebirth", () => RebirthManager.Instance.DoRebirth());
@@ -128,7 +127,7 @@ public static class Scene
         skills.PetStunAll = Skill<Pet_StunAll>();
     }
 
-    static FightManager BuildFight(Transform managers, RectTransform hud)
+    static void BuildFight(Transform managers, RectTransform hud)
     {
         var fight = Add<FightManager>("FightManager", managers);
         fight.playerHeadObj = Add<HeadObject>("PlayerHead", null);
@@ -139,7 +138,6 @@ public static class Scene
         fight.PlayerHPGage = Gauge("PlayerHPGage", hud);
         fight.BossHPGage = Gauge("BossHPGage", hud);
         fight.StageText = Add<Text>("StageText", hud);
-        return fight;
     }
 
     // A fighter: the entity with its body, the point it is hit at and the point it shoots from.
@@ -182,7 +180,7 @@ public static class Scene
     }
 
     // The field: gacha, card, monsters and their table, dictionary, info panel, new-monster popup.
-    static void BuildField(UIPanels[] tabs, Transform canvas, Transform managers, FightManager fight)
+    static void BuildField(UIPanels[] tabs, Transform canvas, Transform managers)
     {
         var gacha = Add<GachaManager>("GachaManager", canvas);
         var gachaButton = Button(canvas, "Gacha", () => gacha.DoGacha());
@@ -256,7 +254,7 @@ public static class Scene
         return box;
     }
 
-    static void BuildDungeons(Transform managers, Transform panel, FightManager fight)
+    static void BuildDungeons(Transform managers, Transform panel)
     {
         var dungeons = Add<DungeonManager>("DungeonManager", managers);
         dungeons.ButtonEnableColor = Color.white;
