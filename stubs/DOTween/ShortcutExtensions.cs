@@ -23,19 +23,19 @@ namespace DG.Tweening
             {
                 Vector3 s = target.position;
                 t.SetDistance((endValue - s).magnitude);
-                return p => target.position = Snap(Vector3.LerpUnclamped(s, endValue, p), snapping);
+                return p => target.position = Vector3.LerpUnclamped(s, endValue, p);
             });
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Axis(target, duration, snapping, endValue, () => target.position.y,
+            return Axis(target, duration, endValue, () => target.position.y,
                 v => { Vector3 pos = target.position; pos.y = v; target.position = pos; });
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Axis(target, duration, snapping, endValue, () => target.localPosition.y,
+            return Axis(target, duration, endValue, () => target.localPosition.y,
                 v => { Vector3 pos = target.localPosition; pos.y = v; target.localPosition = pos; });
         }
 
@@ -82,19 +82,19 @@ namespace DG.Tweening
             {
                 Vector2 s = target.anchoredPosition;
                 t.SetDistance((endValue - s).magnitude);
-                return p => target.anchoredPosition = Snap(Vector2.LerpUnclamped(s, endValue, p), snapping);
+                return p => target.anchoredPosition = Vector2.LerpUnclamped(s, endValue, p);
             });
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return Axis(target, duration, snapping, endValue, () => target.anchoredPosition.x,
+            return Axis(target, duration, endValue, () => target.anchoredPosition.x,
                 v => { Vector2 pos = target.anchoredPosition; pos.x = v; target.anchoredPosition = pos; });
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return Axis(target, duration, snapping, endValue, () => target.anchoredPosition.y,
+            return Axis(target, duration, endValue, () => target.anchoredPosition.y,
                 v => { Vector2 pos = target.anchoredPosition; pos.y = v; target.anchoredPosition = pos; });
         }
 
@@ -104,7 +104,7 @@ namespace DG.Tweening
             {
                 Vector2 s = target.sizeDelta;
                 t.SetDistance((endValue - s).magnitude);
-                return p => target.sizeDelta = Snap(Vector2.LerpUnclamped(s, endValue, p), snapping);
+                return p => target.sizeDelta = Vector2.LerpUnclamped(s, endValue, p);
             });
         }
 
@@ -113,8 +113,7 @@ namespace DG.Tweening
             return TweenManager.Add(target, duration, t =>
             {
                 Color s = target.color;
-                return p => target.color = new Color(s.r + (endValue.r - s.r) * p, s.g + (endValue.g - s.g) * p,
-                    s.b + (endValue.b - s.b) * p, s.a + (endValue.a - s.a) * p);
+                return p => target.color = Color.LerpUnclamped(s, endValue, p);
             });
         }
 
@@ -133,13 +132,13 @@ namespace DG.Tweening
             return TweenManager.Kill(target, complete);
         }
 
-        static Tweener Axis(Component target, float duration, bool snapping, float endValue, System.Func<float> get, System.Action<float> set)
+        static Tweener Axis(Component target, float duration, float endValue, System.Func<float> get, System.Action<float> set)
         {
             return TweenManager.Add(target, duration, t =>
             {
                 float s = get();
                 t.SetDistance(System.Math.Abs(endValue - s));
-                return p => set(Snap(s + (endValue - s) * p, snapping));
+                return p => set(s + (endValue - s) * p);
             });
         }
 
@@ -157,9 +156,5 @@ namespace DG.Tweening
                 };
             });
         }
-
-        static float Snap(float v, bool snapping) { return snapping ? System.MathF.Round(v) : v; }
-        static Vector2 Snap(Vector2 v, bool snapping) { return snapping ? new Vector2(Snap(v.x, true), Snap(v.y, true)) : v; }
-        static Vector3 Snap(Vector3 v, bool snapping) { return snapping ? new Vector3(Snap(v.x, true), Snap(v.y, true), Snap(v.z, true)) : v; }
     }
 }

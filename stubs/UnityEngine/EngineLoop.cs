@@ -146,11 +146,7 @@ namespace UnityEngine
         {
             var m = FindMethod(mb.GetType(), name);
             if (m == null) return false;
-            try
-            {
-                var result = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine && name == "Start") StartCoroutine(mb, routine, null);
-            }
+            try { m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return true;
         }
