@@ -93,7 +93,7 @@ public class DungeonManager : MonoBehaviour
         GameManager.OnDungeonFightInit();
         dungeonBackGround.SetEnable(index);
         InitColumns(true);
-        ReviveMonsters();
+        FightManager.Instance.ReviveMonsters();
 
         int level = Enums.GetDungeonBossAbilityLevel(DataManager.DungeonLevels[index], index);
         bool isStunDungeon = index.Equals(2);
@@ -125,14 +125,6 @@ public class DungeonManager : MonoBehaviour
         FightManager.Instance.currentFightMode = CurrentFightMode.NORMAL;
         GameManager.OnDungeonToHomeFin();
         InitColumns(false);
-        ReviveMonsters();
-    }
-
-    private void ReviveMonsters()
-    {
-        for (int i = 0; i < MixManager.Instance.CurrentSpawnedMonster.Count; i++)
-        {
-            MixManager.Instance.CurrentSpawnedMonster[i].Init(true);
-        }
+        FightManager.Instance.ReviveMonsters();
     }
 }

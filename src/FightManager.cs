@@ -218,7 +218,7 @@ public class FightManager : MonoBehaviour
         CheckAndSetPlayerHPGage();
     }
 
-    private void ReviveMonsters()
+    public void ReviveMonsters()
     {
         for (int i = 0; i < MixManager.Instance.CurrentSpawnedMonster.Count; i++)
         {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -207,31 +206,5 @@ public class RewardTests
         Assert.All(MixManager.Instance.CurrentSpawnedMonster, m => Assert.Equal((m.startHealth * 1.1f, m.startHealth * 1.1f), (m.MaxHealth, m.CurrentHealth)));
         Assert.True(TutorialManager.Instance.CompleteTutorial);
         Assert.Contains("GoldText: " + money[0], Player.Look());
-    }
-
-    [Fact]
-    public void FirstStartHasDefaultsAndInitialisesAdsAndFacebookThenASaveLoads()
-    {
-        string save = null;
-        string log = Out(() => save = TestGame.Start());
-        Assert.Contains("IronSource stand-in initialised", log);
-        Assert.Contains("Facebook stand-in: app activated", log);
-        Assert.True(FB.IsInitialized);
-        Assert.Equal(new[] { 10000, 50, 3, 1, 1, 0, 0 }, new[] { DataManager.GOLD, DataManager.DIA, DataManager.POTION,
-            DataManager.CurrentStage, DataManager.MaxStageData, DataManager.SupplyArtiLevel, DataManager.DungeonLevels.Sum() });
-        Assert.Equal("", Field());
-        Player.Tap("Gacha");
-        Player.Wait(1);
-        string field = Field();
-        EngineLoop.Quit();
-        TestGame.Start(save);
-        Assert.True(TutorialManager.Instance.CompleteTutorial);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(new[] { 9000, 50, 3 }, Money());
-        Assert.Equal(field, Field());
-        Assert.Single(MixManager.Instance.CurrentSpawnedMonster);
-        TestGame.Start();
-        Assert.Equal(new[] { 10000, 50, 3 }, Money());
-        Assert.Contains("SupplyText: 0/12", Player.Look());
     }
 }

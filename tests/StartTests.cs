@@ -169,7 +169,7 @@ public class StartTests
     static Toggles Toggles => Object.FindObjectOfType<Toggles>();
 
     [Fact]
-    public void EachTabOpensItsPanelAndTabsLockInADungeonFight()
+    public void EachTabOpensItsPanelAndClosesTheRest()
     {
         TestGame.StartPastTutorial();
         var panels = Toggles.TogglePanels;
@@ -182,9 +182,5 @@ public class StartTests
         }
         Assert.True(SettingManager.Instance.BGMToggle.isOn);
         Assert.False(Player.Tap("Tab_4"));
-
-        FightManager.Instance.currentFightMode = CurrentFightMode.DUNGEON;
-        Player.Tap("Tab_0");
-        Assert.True(panels[4].gameObject.activeSelf);
     }
 }

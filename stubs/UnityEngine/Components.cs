@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events), written
 // for this project: the built-in components and assets the scripts use, holding their state with
-// Unity's names. Nothing is drawn and no physics runs; sounds are only remembered.
+// Unity's names. Nothing is drawn, no physics runs and no sound plays.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -55,8 +55,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
     }
 
@@ -64,8 +62,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }

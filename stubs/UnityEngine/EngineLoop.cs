@@ -222,7 +222,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)timeD;
         public static float unscaledTime => (float)unscaledTimeD;
         public static int frameCount { get; internal set; }
 

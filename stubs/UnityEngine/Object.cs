@@ -30,10 +30,8 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Clone(original, parent, true, position, rotation);
 
         public static void Destroy(Object obj)
         {
@@ -56,7 +54,6 @@ namespace UnityEngine
         internal bool template;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params System.Type[] types)
         {
             this.name = name;
@@ -195,7 +192,6 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, methodName);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, null);
     }
 
