@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // What a finger and an eye do: press the button or toggle of an active object, let time pass,
-// read the screen's texts and gauges.
+// read the screen's texts, gauges and toggles.
 public static class Player
 {
     public static bool Tap(string name)
@@ -23,7 +23,7 @@ public static class Player
 
     public static void Wait(float seconds) => EngineLoop.Advance(seconds);
 
-    // Each active text with its text, and each active filled gauge with its fill.
+    // Each active text with its text, each active filled gauge with its fill, each active toggle on or off.
     public static string Look()
     {
         var sb = new StringBuilder();
@@ -33,6 +33,7 @@ public static class Player
             if (c is Text t && t.enabled && t.text.Length > 0) sb.AppendLine(label + t.text.Replace("\n", " | "));
             if (c is TextMeshPro m && m.text.Length > 0) sb.AppendLine(label + m.text);
             if (c is Image i && i.enabled && i.type == Image.Type.Filled) sb.AppendLine(label + Mathf.RoundToInt(i.fillAmount * 100) + "%");
+            if (c is Toggle g) sb.AppendLine(label + (g.isOn ? "on" : "off"));
         }
         return sb.ToString();
     }

@@ -274,12 +274,12 @@ public static class Scene
         for (int i = 0; i < 3; i++)
         {
             int index = i;
-            var row = Fill(Add<DungeonColumn>("Dungeon_" + i, panel));
+            var row = Add<DungeonColumn>("Dungeon_" + i, panel);
             row.myIndex = i;
             row.myName = names[i];
-            row.myButton.name = "DungeonFight_" + i;
-            row.myButton.onClick.AddListener(() => DungeonManager.Instance.StartDungeon(index));
-            row.ButtonImage = row.myButton.gameObject.AddComponent<Image>();
+            row.myButton = Button(row.transform, "DungeonFight_" + i, () => DungeonManager.Instance.StartDungeon(index));
+            row.ButtonImage = row.myButton.image;
+            Fill(row);
             dungeons.DungeonColumns[i] = row;
             var pet = Add<DungeonPet>("Pet_" + (PetType)i, pets);
             pet.myType = (PetType)i;
@@ -349,10 +349,6 @@ public static class Scene
     {
         var tutorial = Add<TutorialManager>("TutorialManager", canvas);
         tutorial.HideToggleOnTutorial = Ui("HideToggleOnTutorial", canvas);
-        tutorial.TutorialChilds = Enumerable.Range(0, 4).Select(i => Ui("TutorialHint_" + i, tutorial.transform)).ToArray();
-        var hand = Add<TutoHand>("TutoHand", tutorial.TutorialChilds[0]);
-        hand.myImage = hand.gameObject.AddComponent<Image>();
-        hand.HandSprites = Blanks<Sprite>("Hand", 2);
         tutorial.Tutorial_1_Panel = Ui("Tutorial_1_Panel", tutorial.transform);
         tutorial.Tutohand_1_Text = Add<Text>("Tutohand_1_Text", tutorial.Tutorial_1_Panel);
         tutorial.Tutorial_2_Panel = Ui("Tutorial_2_Panel", tutorial.transform);
@@ -361,6 +357,12 @@ public static class Scene
         Add<Text>("Text", Button(tutorial.Tutorial_3_Panel, "Tuto3Next", () => tutorial.DoTutorial(3)).transform).text = "NEXT";
         tutorial.Tutorial_4_Panel = Ui("Tutorial_4_Panel", tutorial.transform);
         Add<Text>("Text", Button(tutorial.Tutorial_4_Panel, "Tuto4Next", () => tutorial.OnCompleteTutorial()).transform).text = "NEXT";
+        // Hint i lives in step i's panel, so hiding the panels hides the hints.
+        tutorial.TutorialChilds = new[] { tutorial.Tutorial_1_Panel, tutorial.Tutorial_2_Panel, tutorial.Tutorial_3_Panel, tutorial.Tutorial_4_Panel }
+            .Select((panel, i) => Ui("TutorialHint_" + i, panel)).ToArray();
+        var hand = Add<TutoHand>("TutoHand", tutorial.TutorialChilds[0]);
+        hand.myImage = hand.gameObject.AddComponent<Image>();
+        hand.HandSprites = Blanks<Sprite>("Hand", 2);
     }
 
     // ---- building blocks ----

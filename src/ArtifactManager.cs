@@ -38,7 +38,7 @@ public class ArtifactManager : MonoBehaviour
         int cost = GetTotemCost(index);
         if (DataManager.DIA < cost)
         {
-            UIManager.Instance.CoinDenied();
+            UIManager.Instance.DiaDenied();
             return;
         }
         DataManager.SetDia(false, cost);

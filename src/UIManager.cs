@@ -41,6 +41,12 @@ public class UIManager : MonoBehaviour
         DoFlash(GoldText, Color.red);
     }
 
+    public void DiaDenied()
+    {
+        Debug.Log("Not enough gems");
+        DoFlash(DiaText, Color.red);
+    }
+
     public void SupplyDenied(Color c)
     {
         DoFlash(DictionaryManager.Instance.SupplyText, c);

@@ -137,6 +137,11 @@ public class DungeonTests
         Player.Tap("Tab_0");
         Player.Wait(171);
         Assert.Equal(202, DataManager.DIA);
+        DataManager.SetDia(true, 48);
+        Player.Tap("Tab_2");
+        Player.Tap("BuyTotem_RED_ATTACK");
+        Player.Tap("BuyTotem_RED_ATTACK");
+        Assert.Contains("Totem_RED_ATTACK/Ability Text: +60%", Player.Look());
     }
 
     [Fact]
@@ -147,6 +152,7 @@ public class DungeonTests
         DataManager.SetDia(false, DataManager.DIA - 49);
         Player.Tap("BuyTotem_RED_ATTACK");
         Assert.Equal((49, 0), (DataManager.DIA, DataManager.RaceAtkArtiLevels[0]));
+        Assert.True(UIManager.Instance.DiaText.color.g < 1f, "gems flash red");
         DataManager.SetDia(true, 1);
         Player.Tap("BuyTotem_RED_ATTACK");
         Assert.Equal((0, 1), (DataManager.DIA, DataManager.RaceAtkArtiLevels[0]));

@@ -174,7 +174,7 @@ public class RewardTests
         Assert.True(SoundManager.Instacne.BGMSource.mute);
         Player.Tap("Tab_0");
         Player.Tap("Tab_4");
-        Assert.False(toggle.isOn);
+        Assert.Contains("BGMToggle: off", Player.Look());
         Player.Tap("BGMToggle");
         Assert.False(SoundManager.Instacne.BGMmuted || SoundManager.Instacne.BGMSource.mute);
     }

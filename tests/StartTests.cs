@@ -103,6 +103,7 @@ public class StartTests
         TestGame.Start(save);
         Assert.True(TutorialManager.Instance.CompleteTutorial);
         Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain(TutorialManager.Instance.TutorialChilds, hint => hint.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -140,6 +141,9 @@ public class StartTests
         Assert.Equal(6, Info.myStarBox.Stars.Count(s => s.gameObject.activeSelf));
         Assert.False(Info.sellTap.SellButton.interactable);
         Assert.True(Info.ChracterList[Enums.S_1_Index].gameObject.activeSelf);
+
+        Player.Tap("Dict_LEVEL_B_2");
+        Assert.Contains("SpdText: 120%", Player.Look());
 
         Player.Tap("InfoClose");
         Assert.False(Info.myPanel.gameObject.activeSelf);
