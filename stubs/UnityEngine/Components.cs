@@ -10,19 +10,12 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; } = "";
     }
 
-    public class Renderer : Component
+    public class SpriteRenderer : Component
     {
-        public bool enabled = true;
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 

@@ -70,7 +70,6 @@ namespace UnityEngine
         internal bool IsTemplate => template || (!(transform.parent is null) && transform.parent.gameObject.IsTemplate);
         // Lifecycle messages run only for scene objects, outside scene loading.
         internal bool Live => activeInHierarchy && !EngineLoop.loading && !IsTemplate;
-        public GameObject gameObject => this;
 
         public void SetActive(bool value)
         {
@@ -157,7 +156,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
     }
 
     public class Behaviour : Component
