@@ -56,6 +56,11 @@ public class Boss_Skill_Atkall : MonoBehaviour
         StartCoroutine("DelayDespawn", standardMob);
         myTransform.position = standardMob.ShootPos.position;
         standardMob.targetMob = FightManager.Instance.GetRandomMonster();
+        if (standardMob.targetMob == null)
+        {
+            GameManager.SetDespawn(myTransform);
+            yield break;
+        }
 
         // The target is only an aim point, 0.5 to the right of a random monster and at the
         // launcher's own height. The damage still goes to every monster.

@@ -51,6 +51,11 @@ public class Boss_Skill_AttackOne : ISkill
         }
 
         standardMob.targetMob = FightManager.Instance.GetRandomMonster();
+        if (standardMob.targetMob == null)
+        {
+            GameManager.SetDespawn(myTransform);
+            yield break;
+        }
         startPos = standardMob.ShootPos.position;
         endPos = standardMob.targetMob.HitStandard.position;   // 목표의 위치값.
         myTransform.position = startPos;

@@ -123,17 +123,17 @@ public class DiaTotem : MonoBehaviour
         RewardTexts[index].DOFade(1,0);
         RewardTextsCoinImages[index].DOFade(1, 0);
         RewardTexts[index].rectTransform.DOAnchorPosY(0,0);
+        int shown = index;
         RewardTexts[index].rectTransform.DOAnchorPosY(30,aniTime).SetEase(Ease.OutSine).OnComplete(delegate 
         {
-            RewardTexts[index].gameObject.SetActive(false);
+            RewardTexts[shown].gameObject.SetActive(false);
         });
 
         RewardTexts[index].DOFade(0, aniTime);
         RewardTextsCoinImages[index].DOFade(0, aniTime);
         index++;
 
-        // Wraps at Length - 1, so the last text slot is never reached.
-        if(index >= RewardTexts.Length - 1)
+        if(index >= RewardTexts.Length)
         {
             index = 0;
         }

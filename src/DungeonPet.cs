@@ -23,6 +23,7 @@ public class DungeonPet : MonoBehaviour
 
     float minOffsetY = 5.5f;
     float MaxOffsetY = 5.75f;
+    float DefaultMaxOffsetY = 5.75f;
 
     string bodyName = "Body";
 
@@ -40,9 +41,8 @@ public class DungeonPet : MonoBehaviour
         ParticleManager.Instance.SpawnSmokeParticle(myTransform.position);
         myTransform.localPosition = new Vector2(myXOffset, minOffsetY);
         MovingRight = Random.Range(0, 2).Equals(0);
-        // This adds to the stored value, so each re-enable raises the bob height by up to another
-        // 0.3.
-        MaxOffsetY += Random.Range(0, 0.3f);
+        // Each enable rolls the bob height anew, up to 0.3 above the default.
+        MaxOffsetY = DefaultMaxOffsetY + Random.Range(0, 0.3f);
         myBody.rotation = Quaternion.Euler(0, 0, 0);
         ResetMovePoss();
         DoMoveUp();

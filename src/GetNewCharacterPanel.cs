@@ -51,6 +51,11 @@ public class GetNewCharacterPanel : MonoBehaviour
         gameObject.SetActive(true);
         // Restarts the 2 s auto-close when a second unlock arrives while the panel is still open.
         StopCoroutine("DelayOff");
+        // A close still fading out is cut short, so its completion cannot hide the panel again.
+        BGImage.DOKill(false);
+        NewText.DOKill(false);
+        BrightLight_Front.DOKill(false);
+        BrightLight_Back.DOKill(false);
         isEnable = true;
         SetGraphics(true);
         NameText.color = WhiteClear;

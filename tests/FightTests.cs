@@ -198,6 +198,18 @@ public class FightTests
         Assert.True(Until(() => Texts("Skill", hit) > 0, 2));
         Assert.Equal(1, Texts("Skill", hit));
 
+        // The last living monster sold: the boss skill cast at 5 s finds no target and goes at once.
+        foreach (var (stage, skill) in new[] { (10, "Boss_Skill_Atkall(Clone)"), (15, "Boss_Skill_AttackOne(Clone)") })
+        {
+            Restart(save, stage);
+            Stun(100);
+            foreach (var m in new[] { Mobs[0], Mobs[2] }) m.TakeDamage(null, m.CurrentHealth);
+            Player.Tap("Dict_LEVEL_D_1");
+            Assert.True(Player.Tap("Sell"));
+            Player.Wait(7.5f);
+            Assert.DoesNotContain(skill, Skills);
+        }
+
         Restart(save, 299);
         Player.Tap("Tab_1");
         Assert.True(Player.Tap("DungeonFight_0"));
@@ -241,5 +253,9 @@ public class FightTests
         hp = Mobs.Select(m => m.CurrentHealth).ToArray();
         Player.Wait(2.2f);
         Assert.Equal(hp, Mobs.Select(m => m.CurrentHealth).ToArray());
+
+        var pet = DungeonManager.Instance.PetArray[0].transform;
+        for (int i = 0; i < 20; i++) { DungeonManager.Instance.InitColumns(true); DungeonManager.Instance.InitColumns(false); }
+        Assert.False(Until(() => pet.localPosition.y > 6.05f, 2));
     }
 }

@@ -38,6 +38,12 @@ public class StartTests
         Assert.Equal(4, MixManager.Instance.CurrentSpawnedMonster.Count);
         Assert.Equal(race, MixManager.Instance.CurrentSpawnedMonster.Last().GetMyRaceIndex());
         Assert.Contains("SupplyText: 4/12", Player.Look());
+
+        MixManager.Instance.SpawnMonster(6);
+        Player.Tap("NewCharacterClose");
+        MixManager.Instance.SpawnMonster(7);
+        Player.Wait(0.3f);
+        Assert.Contains("NewCharacterPanel/NameText: " + MixManager.Instance.ReturnCorrectMob(7).myName, Player.Look());
     }
 
     [Fact]
