@@ -84,12 +84,12 @@ public class Boss_Skill_Atkall : MonoBehaviour
                 // Each arrow lands within plus or minus 1.5 of the player head's y and plus or
                 // minus 2 of its x. It starts 9 to 12 units above its landing point, and each
                 // arrow is delayed 0.05 seconds more than the one before.
-                float halfY = StandardPos.y + Random.Range(-1.5f, 1.5f);
-                Arrows[index].position = new Vector2(StandardPos.x + Random.Range(-2f, 2f), halfY + Random.Range(9f, 12f));
+                float DefaultY = StandardPos.y + Random.Range(-1.5f, 1.5f);
+                Arrows[index].position = new Vector2(StandardPos.x + Random.Range(-2f, 2f), DefaultY + Random.Range(9f, 12f));
                 Arrows[index].rotation = Quaternion.Euler(0, 0, 180);
                 // OnStart shows the arrow only when its delay ends, so the arrows appear one after
                 // another.
-                Arrows[index].DOMoveY(halfY, 0.8f).SetEase(Ease.InBack).SetDelay(index * 0.05f).OnStart(() => {
+                Arrows[index].DOMoveY(DefaultY, 0.8f).SetEase(Ease.InBack).SetDelay(index * 0.05f).OnStart(() => {
                     Arrows[index].gameObject.SetActive(true);
                 }).OnComplete(() => {
                     Arrows[index].gameObject.SetActive(false);

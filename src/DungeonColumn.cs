@@ -29,9 +29,9 @@ public class DungeonColumn : MonoBehaviour
         myLevel = level;
 
         // Level 0 counts as not yet tamed, shown as "LV.-" and its pet kept hidden.
-        bool isMin = myLevel >= 1;
+        bool isTamed = myLevel >= 1;
 
-        LevelText.text = isMin ? string.Format("LV.{0}  {1}", myLevel, myName) : string.Format("LV.-  {0}", myName);
+        LevelText.text = isTamed ? string.Format("LV.{0}  {1}", myLevel, myName) : string.Format("LV.-  {0}", myName);
 
         DamageText.text = DungeonManager.Instance.GetDamageText(myIndex,myLevel);
         TimeText.text = DungeonManager.Instance.GetTimeText(myIndex, myLevel);
@@ -45,7 +45,7 @@ public class DungeonColumn : MonoBehaviour
         }
         else
         {
-            DP.gameObject.SetActive(isMin);
+            DP.gameObject.SetActive(isTamed);
             DP.InitStats(myLevel);
         }
         CheckMyButtonAndText();

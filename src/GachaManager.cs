@@ -12,7 +12,7 @@ public class GachaManager : MonoBehaviour
     public RectTransform TempCardEndHead;
     public RectTransform[] targetPositions;
     public List<RectTransform> SpawnedCardObj = new List<RectTransform>();
-    public List<int> tempInt = new List<int>();
+    public List<int> SpawnedCardRaces = new List<int>();
     float startDuration = 0.25f;
     float endDuration = 0.7f;
     /// <summary>
@@ -114,7 +114,7 @@ public class GachaManager : MonoBehaviour
 
     void AddOnTempList(int ranCount,RectTransform tp) {
         SpawnedCardObj.Add(tp);
-        tempInt.Add(ranCount);
+        SpawnedCardRaces.Add(ranCount);
     }
     /// <summary>
     /// List.Remove takes the first equal value, which is enough because equal race numbers are
@@ -122,7 +122,7 @@ public class GachaManager : MonoBehaviour
     /// </summary>
     void RemoveOnTempList(int ranCount,RectTransform tp) {
         SpawnedCardObj.Remove(tp);
-        tempInt.Remove(ranCount);
+        SpawnedCardRaces.Remove(ranCount);
         Destroy(tp.gameObject);
     }
 

@@ -32,8 +32,8 @@ public class GameManager : MonoBehaviour
         return Mathf.Round(f * 10f) / 10f;
     }
 
-    public static void sendAnalyticsLog(string a, string b, string c)
+    public static void sendAnalyticsLog(string category, string action, string label)
     {
-        Debug.Log(string.Format("Analytics: {0} / {1} / {2}", a, b, c));
+        Debug.Log(string.Format("Analytics: {0} / {1} / {2}", category, action, label));
     }
 }

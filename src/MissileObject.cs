@@ -32,19 +32,19 @@ public class MissileObject : MonoBehaviour
         MissileManager.Instance.RemoveMissileOnList(this);
     }
 
-    public void Init(Vector2 myPos, LivingEntity StandardMob, LivingEntity TargetPos, float dmg) {
+    public void Init(Vector2 myPos, LivingEntity StandardMob, LivingEntity TargetMob, float dmg) {
         ShootedMob = StandardMob;
         myTransform.position = myPos;
         Damage=dmg;
-        target = TargetPos;
+        target = TargetMob;
         // The aim point is taken once here. The missile flies to where the target stood, not to
         // where it moves.
-        targetPosition = new Vector2(TargetPos.HitStandard.position.x, TargetPos.HitStandard.position.y);
+        targetPosition = new Vector2(TargetMob.HitStandard.position.x, TargetMob.HitStandard.position.y);
        
         // A fixed missile faces the target once. An AutoRotation one spins at RotSpeed degrees per
         // second instead.
         if(!AutoRotation) {
-            GameManager.SetRot(myBody, TargetPos.HitStandard.position);
+            GameManager.SetRot(myBody, TargetMob.HitStandard.position);
         }
     }
 

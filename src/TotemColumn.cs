@@ -13,7 +13,7 @@ public class TotemColumn : MonoBehaviour
     public Text AbilityText;
     public Text CostText;
     public Image ButtonImage;
-    string nameText = "Level Text";
+    string levelText = "Level Text";
     string abiText = "Ability Text";
     string costText = "Cost Text";
     /// <summary>
@@ -30,7 +30,7 @@ public class TotemColumn : MonoBehaviour
     /// </summary>
     private void Awake() {
         myTransform = this.transform;
-        LevelText = myTransform.Find(nameText).GetComponent<Text>();
+        LevelText = myTransform.Find(levelText).GetComponent<Text>();
         AbilityText = myTransform.Find(abiText).GetComponent<Text>();
         CostText = myTransform.Find(costText).GetComponent<Text>();
     }
@@ -41,7 +41,7 @@ public class TotemColumn : MonoBehaviour
     /// </summary>
     public void Init(int lev, int Cost) {
         if(myTransform==null) { myTransform = this.transform; }
-        if(LevelText==null) { LevelText = myTransform.Find(nameText).GetComponent<Text>(); }
+        if(LevelText==null) { LevelText = myTransform.Find(levelText).GetComponent<Text>(); }
         if(AbilityText==null) { AbilityText = myTransform.Find(abiText).GetComponent<Text>(); }
         if(CostText==null) { CostText = myTransform.Find(costText).GetComponent<Text>(); }        
         LevelText.text = string.Format("LV.{0}", lev);

@@ -31,7 +31,7 @@ public class StartTests
         Assert.Equal(7000, DataManager.GOLD);
         Player.Tap("Gacha");
         Assert.Equal(6000, DataManager.GOLD);
-        int race = Gacha.tempInt.Single();
+        int race = Gacha.SpawnedCardRaces.Single();
         Assert.Equal(3, MixManager.Instance.CurrentSpawnedMonster.Count);
         Player.Wait(1);
         Assert.Empty(Gacha.SpawnedCardObj);
