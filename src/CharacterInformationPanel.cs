@@ -87,7 +87,7 @@ public class CharacterInformationPanel : MonoBehaviour
         NameText.text = mob.myName;
         AtkText.text = string.Format("{0}", mob.startDamage);
         HPText.text = string.Format("{0}", mob.startHealth);
-        SpdText.text = string.Format("{0}%", GameManager.GetFormatedFloat(mob.AttackSpeed * 100.0f).ToString());
+        SpdText.text = string.Format("{0}%", GameManager.GetFormatedFloat(mob.AttackSpeed * Enums.DisplayPercentageMultiplePow).ToString());
         // A NONE skill type shows the disabled sprite and hides its texts instead of indexing the
         // arrays.
         bool skillIsValid = !mob.mySkillType.Equals(MobSkillType.NONE);

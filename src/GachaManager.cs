@@ -25,7 +25,7 @@ public class GachaManager : MonoBehaviour
             UIManager.Instance.SupplyDenied(Color.red);
             return;
         }
-        if (DataManager.GOLD < 1000) {
+        if (DataManager.GOLD < Enums.DefaultGachaCost) {
             UIManager.Instance.CoinDenied();
             return;
         }
@@ -38,7 +38,7 @@ public class GachaManager : MonoBehaviour
         }
 
         // Gold is taken now, while the monster appears only after the 0.95s card flight.
-        DataManager.SetCoin(false, 1000);
+        DataManager.SetCoin(false, Enums.DefaultGachaCost);
         AnimationOnPurchase();
         // During the tutorial, STEP_1 moves on after more than two spawns. Before that, each draw
         // advances the first tutorial part.

@@ -60,7 +60,7 @@ public class MissileObject : MonoBehaviour
         }
         else {
             // It moves 12 units per second along a straight line.
-            myTransform.position = Vector3.MoveTowards(myTransform.position, targetPosition, Time.fixedDeltaTime * 12);
+            myTransform.position = Vector3.MoveTowards(myTransform.position, targetPosition, Time.fixedDeltaTime * Enums.MissileSpeed);
         }        
     }
 

@@ -81,40 +81,40 @@ public class TotemColumn : MonoBehaviour
             case myTotemColumnType.RED_ATTACK:
                 // The bonus arrays are indexed by the MonsterRace value, and a fraction becomes a
                 // percent: 0.1 shows as "+10%".
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.HUMAN] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.HUMAN] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.RED_HP:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.HUMAN] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.HUMAN] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.YELLOW_ATTACK:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.ANIMAL] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.ANIMAL] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.YELLOW_HP:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.ANIMAL] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.ANIMAL] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.GREEN_ATTACK:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.ELF] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.ELF] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.GREEN_HP:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.ELF] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.ELF] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.BROWN_ATTACK:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.FOREST] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.FOREST] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.BROWN_HP:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.FOREST] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.FOREST] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.PURPLE_ATTACK:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.DARK] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.DARK] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.PURPLE_HP:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.DARK] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.DARK] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.BLUE_ATTACK:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.MACHINE] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_DAMAGEBONUS[(int)MonsterRace.MACHINE] * Enums.DisplayPercentageMultiplePow));
                 break;
             case myTotemColumnType.BLUE_HP:
-                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.MACHINE] * 100));
+                temp = string.Format("+{0}%", GameManager.GetFormatedFloat(Enums.RACE_HPBONUS[(int)MonsterRace.MACHINE] * Enums.DisplayPercentageMultiplePow));
                 break;
             default:
                 break;

@@ -18,8 +18,8 @@ public class UpgradeColumn : MonoBehaviour
         LevelText.text = string.Format("LV.{0}", lev);
         int t = (int)myType;
         // N0 drops the decimals, so 0.25 shows as "+25%".
-        DamageText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_DAMAGEBONUS[t] * 100).ToString("N0")) ;
-        HPText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_HPBONUS[t] * 100).ToString("N0"));
+        DamageText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_DAMAGEBONUS[t] * Enums.DisplayPercentageMultiplePow).ToString("N0")) ;
+        HPText.text = string.Format("+{0}%", (Enums.RACE_UPGRADE_HPBONUS[t] * Enums.DisplayPercentageMultiplePow).ToString("N0"));
         CostText.text = string.Format("{0}", Cost);
     }
 

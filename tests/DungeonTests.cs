@@ -170,7 +170,7 @@ public class DungeonTests
         Player.Tap("Tab_2");
         Assert.Contains("RebirthManager/CostText: +5 POTION", Player.Look());
         var fight = FightManager.Instance;
-        for (int i = 0; i < 300 && MissileManager.Instance.currentSpwanedMissile.Count == 0; i++) Player.Wait(0.02f);
+        for (int i = 0; i < 300 && MissileManager.Instance.currentSpwanedMissile.Count == 0; i++) Player.Wait(EngineLoop.FrameTime);
         Assert.NotEmpty(MissileManager.Instance.currentSpwanedMissile);
         Assert.NotEmpty(DamageTextManager.Instance.currentSpawnedDamageText);
 

@@ -36,7 +36,7 @@ public class FightTests
 
     static bool Until(Func<bool> done, float seconds, Action each = null)
     {
-        for (int i = 0; i < seconds / 0.02f; i++) { if (done()) return true; Player.Wait(0.02f); each?.Invoke(); }
+        for (int i = 0; i < seconds / EngineLoop.FrameTime; i++) { if (done()) return true; Player.Wait(EngineLoop.FrameTime); each?.Invoke(); }
         return done();
     }
 
@@ -235,7 +235,7 @@ public class FightTests
         Assert.All(DungeonManager.Instance.PetArray, p => Assert.True(p.gameObject.activeSelf));
         var cast = new HashSet<string>();
         float fought = 0.1f;
-        Action count = () => { cast.UnionWith(Skills); if (F.StartFight) fought += 0.02f; };
+        Action count = () => { cast.UnionWith(Skills); if (F.StartFight) fought += EngineLoop.FrameTime; };
         Assert.True(Until(() => DataManager.CurrentStage == 2 && F.StartFight, 5, count));
         Stun(100);
         Assert.True(Until(() => DungeonManager.Instance.PetArray[0].currentCoolTime < 0.3f, 10, count));
