@@ -183,8 +183,7 @@ public static class Scene
     static void BuildField(UIPanels[] tabs, Transform canvas, Transform managers)
     {
         var gacha = Add<GachaManager>("GachaManager", canvas);
-        var gachaButton = Button(canvas, "Gacha", () => gacha.DoGacha());
-        gacha.GachaButton = gachaButton.rectTransform();
+        gacha.GachaButton = Button(canvas, "Gacha", () => gacha.DoGacha()).rectTransform();
         gacha.BridgeColor = Color.white;
         gacha.DisableColor = Color.gray;
         gacha.TempCardObj = Prefab<Image>("Card").transform;

@@ -135,10 +135,9 @@ public class GetNewCharacterPanel : MonoBehaviour
         BrightLight_Back.DOFade(0f, DisableDurationTime);
         for (int i = 0; i < GetNewChrList.Length; i++)
         {
-            int temp = i;
-            if (GetNewChrList[temp].gameObject.activeInHierarchy)
+            if (GetNewChrList[i].gameObject.activeInHierarchy)
             {
-                GetNewChrList[temp].gameObject.SetActive(false);
+                GetNewChrList[i].gameObject.SetActive(false);
                 // Stops at the first active entry; SetEnable keeps at most one active.
                 break;
             }

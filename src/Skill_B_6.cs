@@ -57,8 +57,7 @@ public class Skill_B_6 : MonoBehaviour
                 DoAttackAll(standardMob);
             StartCoroutine("DelayDespawn");
             SoundManager.Instacne.DoSkillSound(4);
-            Vector2 poss = new Vector2(9f, 5);
-            ParticleManager.Instance.SpawnSkillP_8_Poof(poss);
+            ParticleManager.Instance.SpawnSkillP_8_Poof(new Vector2(9f, 5));
         });
     }
 

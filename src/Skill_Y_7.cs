@@ -95,8 +95,7 @@ public class Skill_Y_7 : MonoBehaviour
     IEnumerator DelayDespawn(LivingEntity standardMob)
     {
         yield return new WaitForSeconds(1.5f);
-        float Damage = GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 1.2f);
-        DoAttackAll(standardMob, Damage);
+        DoAttackAll(standardMob, GameManager.ReturnSkillDamage(standardMob.CurrentDamage, 1.2f));
         yield return new WaitForSeconds(AnimationTime);
         GameManager.SetDespawn(myTransform);
     }

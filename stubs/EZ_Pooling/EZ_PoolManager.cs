@@ -22,7 +22,7 @@ namespace EZ_Pooling
             {
                 foreach (Transform gone in new List<Transform>(prefabOf.Keys))
                     if (gone == null) prefabOf.Remove(gone);
-                t = (Transform)Object.Instantiate(prefab, pos, rot);
+                t = Object.Instantiate(prefab, pos, rot);
                 prefabOf[t] = prefab;
             }
             t.position = pos;
