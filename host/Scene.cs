@@ -320,7 +320,7 @@ public static class Scene
         artifacts.diaTotem = dia;
     }
 
-    // The reward creature with the three loot heads, and the ad object found by name.
+    // The reward creature with the three loot heads.
     static void BuildRewards(Transform canvas)
     {
         var rewards = Add<RewardActionManager>("RewardActionManager", canvas);

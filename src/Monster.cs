@@ -23,7 +23,7 @@ public enum MobType {
 
 public interface IDamageable {
     /// <summary>
-    /// type is 1 for boss missiles and 0 otherwise, as MissileObject passes it.
+    /// type picks the damage number: 0 on an enemy, 1 on a monster, 2 skill.
     /// </summary>
     void TakeDamage(LivingEntity hittedMob, float damage, int type);
     void Init(bool isReinit);

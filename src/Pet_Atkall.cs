@@ -37,7 +37,6 @@ public class Pet_Atkall : MonoBehaviour
         // after 0.3 s.
         myTransform.position = new Vector2(9.5f, 12f);
         Body.gameObject.SetActive(false);
-        // Started by string name so StopAllCoroutines on despawn can cancel it.
         StartCoroutine("DelayAni", dmg);
     }
 

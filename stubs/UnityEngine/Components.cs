@@ -1,6 +1,7 @@
-// Plain stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events), written
-// for this project: the built-in components and assets the scripts use, holding their state with
-// Unity's names. Nothing is drawn, no physics runs and no sound plays.
+// Plain stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events,
+// UnityEngine.Networking), written for this project: the built-in components and assets the
+// scripts use, holding their state with Unity's names. Nothing is drawn, no physics runs and no
+// sound plays.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -62,7 +63,7 @@ namespace UnityEngine.Events
 namespace UnityEngine.Networking
 {
     // The scripts name this namespace in a using; nothing in it is called.
-    public enum UnityWebRequestResult { }
+    public class UnityWebRequest { }
 }
 
 namespace UnityEngine.UI
