@@ -28,13 +28,13 @@ namespace EZ_Pooling
             t.position = pos;
             t.rotation = rot;
             t.gameObject.SetActive(true);
-            t.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
+            t.SendMessage("OnSpawned", null, SendMessageOptions.DontRequireReceiver);
             return t;
         }
 
         public static void Despawn(Transform instance)
         {
-            instance.SendMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
+            instance.SendMessage("OnDespawned", null, SendMessageOptions.DontRequireReceiver);
             instance.gameObject.SetActive(false);
             if (!prefabOf.TryGetValue(instance, out Transform prefab)) return; // not from the pool: just deactivated
             if (!free.TryGetValue(prefab, out List<Transform> list)) free[prefab] = list = new List<Transform>();
